@@ -370,12 +370,14 @@ namespace SuDoku_Project
             for (int i = m_sudoku_Table.GetLowerBound(0); i <= m_sudoku_Table.GetUpperBound(0); i++)
             {
                 int hotz_sum = 0;
+                HashSet<int> hotz_values = new HashSet<int>();
                 for (int j = m_sudoku_Table.GetLowerBound(1); j <= m_sudoku_Table.GetUpperBound(1); j++)
                 {
                     hotz_sum += (int)m_sudoku_Table.GetValue(i,j);
+                    hotz_values.Add((int)m_sudoku_Table.GetValue(i,j));
                 }
                 Console.WriteLine("Horizoltal {0}: {1}", i, hotz_sum);
-                if (hotz_sum != total)
+                if (hotz_sum != total || hotz_values.Count != m_size)
                 {
                     flag = false;
                 }
@@ -383,14 +385,28 @@ namespace SuDoku_Project
             for (int i = m_sudoku_Table.GetLowerBound(1); i <= m_sudoku_Table.GetUpperBound(1); i++)
             {
                 int ver_sum = 0;
+                HashSet<int> ver_values = new HashSet<int>();
                 for (int j = m_sudoku_Table.GetLowerBound(0); j <= m_sudoku_Table.GetUpperBound(0); j++)
                 {
                     ver_sum += (int)m_sudoku_Table.GetValue(j,i);
+                    ver_values.Add((int)m_sudoku_Table.GetValue(j,i));
                 }
                 Console.WriteLine("Vertical {0}: {1}", i, ver_sum);
-                if (ver_sum != total)
+                if (ver_sum != total || ver_values.Count != m_size)
                 {
                     flag = false;
+                }
+            }
+            for (int i = 0; i < N; i++)
+            {
+                for (int j = 0; j < N; j++)
+                {
+                    HashSet<int> square_values = new HashSet<int>();
+                    for (int m = N * i; m < N * i + N; m++)
+                        for (int n = N * j; n < N * j + N; n++)
+                            square_values.Add((int)m_sudoku_Table.GetValue(m, n));
+                    if (square_values.Count != m_size)
+                        flag = false;
                 }
             }
             return flag;

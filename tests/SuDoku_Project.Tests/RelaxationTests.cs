@@ -56,11 +56,23 @@ namespace SuDoku_Project.Tests
         }
 
         [Fact]
-        public void Check_Sudoku_Refuses_A_Grid_With_Only_The_First_Box()
+        public void Check_Sudoku_Refuses_A_Partial_Grid_And_Repeats_In_A_Row_Column_Or_Box()
         {
             Relaxation relaxation = new Relaxation(4);
             relaxation.Init();
             Assert.False(relaxation.Check_Sudoku());
+            Array table = relaxation.Get_SuDoku();
+            int[][,] grids =
+            {
+                new int[,] { { 1, 4, 1, 4 }, { 2, 3, 2, 3 }, { 3, 2, 3, 2 }, { 4, 1, 4, 1 } },
+                new int[,] { { 1, 2, 3, 4 }, { 4, 3, 2, 1 }, { 1, 2, 3, 4 }, { 4, 3, 2, 1 } },
+                new int[,] { { 1, 2, 3, 4 }, { 2, 3, 4, 1 }, { 3, 4, 1, 2 }, { 4, 1, 2, 3 } }
+            };
+            foreach (int[,] grid in grids)
+            {
+                Array.Copy(grid, table, grid.Length);
+                Assert.False(relaxation.Check_Sudoku());
+            }
         }
 
         [Fact]
