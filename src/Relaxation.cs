@@ -104,7 +104,7 @@ namespace SuDoku_Project
                 for (int j = m_probabilities_Table.GetLowerBound(1); j <= m_probabilities_Table.GetUpperBound(1); j++)
                 {
                   //  set the probabilities table's values...
-                    m_probabilities_Table.SetValue(1.0 / (double)m_size, i, j);
+                    m_probabilities_Table.SetValue(1.0 / m_size, i, j);
                     m_new_probabilities_Table.SetValue(0, i, j);
                     m_sudoku_Table.SetValue(0, i, j);
 
@@ -131,7 +131,7 @@ namespace SuDoku_Project
             
             if (ind_X_1 == ind_X_2 && ind_Y_1 == ind_Y_2)//same cell
                 return 0;
-            if ((int)(ind_X_1 / N) == (int)(ind_X_2 / N) && (int)(ind_Y_1 / N) == (int)(ind_Y_2 / N))//same square
+            if (ind_X_1 / N == ind_X_2 / N && ind_Y_1 / N == ind_Y_2 / N)//same square
                 return 0;
             if (ind_X_1 == ind_X_2)//same line
                 return 0;
@@ -178,8 +178,8 @@ namespace SuDoku_Project
         public void Update_Rule(int ind_X, int ind_Y)
         {
             double result = 0;
-            int square_position_2dim_1 = (int)(ind_X / N);
-            int square_position_2dim_2 = (int)(ind_Y / N);
+            int square_position_2dim_1 = ind_X / N;
+            int square_position_2dim_2 = ind_Y / N;
 
             for (int i = 0 + (N * square_position_2dim_1); i < N * square_position_2dim_1 + N; i++)
                 for (int j = 0 + (N * square_position_2dim_2); j < N * square_position_2dim_2 + N; j++)
@@ -229,7 +229,7 @@ namespace SuDoku_Project
                     }
                 }
 
-                if (Math.IEEERemainder(counter, (double)100.00) == 0)
+                if (Math.IEEERemainder(counter, 100.00) == 0)
                 {
                     avg = A_L_C();
                     if (Math.Abs(avg_x_avg - avg) < 0.01)
@@ -286,7 +286,7 @@ namespace SuDoku_Project
 
                     else//this is not fixed
                     {
-                        m_probabilities_Table.SetValue(1.00 / ((double)m_size - iteration), i, j);//in the next round have equal prob.
+                        m_probabilities_Table.SetValue(1.00 / (m_size - iteration), i, j);//in the next round have equal prob.
 
                     }
 
